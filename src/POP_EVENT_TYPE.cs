@@ -1,0 +1,15 @@
+/// <summary>
+/// Indexes UIPop.PopupObjs. GameController uses 0 and 4 directly as the popups that stop dragging,
+/// and 7 as the magnet notice.
+/// </summary>
+public enum POP_EVENT_TYPE
+{
+    PAUSE = 0,
+    TITLE_EXIT = 1,
+    GAME_EXIT = 2,
+    RANKING = 3,
+    RATE_US = 4,
+    CREDIT = 5,
+    SCORE_GUARD = 6,
+    ALERT_2 = 7
+}
