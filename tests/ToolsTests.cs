@@ -1,6 +1,9 @@
+using System;
 using System.IO;
+using System.Runtime.Loader;
 using android.widget;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -32,17 +35,18 @@ public class ToolsTests
         File.WriteAllLines(path, new[] { "BestScore=321", "PlayCounter=7", "IsTutorial=100", "IsRateUsAble=100", "IsSoundSave=0.25", "IsItemMagneticAble=10", "achievement_miner=1" });
         System.Environment.SetEnvironmentVariable("PLAYERPREFS", path);
 
-        // The static constructor is the first read at the program's start.
-        typeof(Entity).TypeInitializer.Invoke(null, null);
+        // A new start of the program: the game's code loaded afresh reads Entity for the first time.
+        Type entity = new AssemblyLoadContext("start", true).LoadFromAssemblyPath(typeof(Entity).Assembly.Location).GetType("Entity");
+        object Saved(string name) => entity.GetField(name).GetValue(null);
 
-        Assert.Equal(321, Entity.BestScore);
-        Assert.Equal(7, Entity.PlayCounter);
-        Assert.Equal(100, Entity.IsTutorial);
-        Assert.Equal(100, Entity.IsRateUsAble);
-        Assert.Equal(0.25f, Entity.IsSoundSave);
-        Assert.Equal(10, Entity.IsItemMagneticAble);
-        Assert.Equal(1, Entity.achievement_miner);
-        Assert.Equal(0, Entity.achievement_bomberman);
+        Assert.Equal(321, Saved("BestScore"));
+        Assert.Equal(7, Saved("PlayCounter"));
+        Assert.Equal(100, Saved("IsTutorial"));
+        Assert.Equal(100, Saved("IsRateUsAble"));
+        Assert.Equal(0.25f, Saved("IsSoundSave"));
+        Assert.Equal(10, Saved("IsItemMagneticAble"));
+        Assert.Equal(1, Saved("achievement_miner"));
+        Assert.Equal(0, Saved("achievement_bomberman"));
     }
 
     [Fact]
