@@ -65,6 +65,21 @@ public abstract class PlayScene : IDisposable
     }
 
     /// <summary>
+    /// A move that ends the game: a block left in row 9.
+    /// </summary>
+    protected static void Lose()
+    {
+        Board(new[] { ".mm....." }.Concat(Enumerable.Repeat("ab......", 9)).ToArray());
+        Commands.Drag(1, 9, 0);
+        Run(2.5f);
+    }
+
+    protected static void SetPrivate(string field, object value)
+    {
+        typeof(GameController).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Game, value);
+    }
+
+    /// <summary>
     /// Puts these rows on the board, top row first, with no rows queued under it, and lets the player
     /// move. A run of one character is one block: a-z plain, A-Z hard, 0-9 bomb.
     /// </summary>
