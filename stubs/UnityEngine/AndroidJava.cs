@@ -66,8 +66,7 @@ namespace UnityEngine
 
         public T GetStatic<T>(string fieldName)
         {
-            FieldInfo f = type.GetField(fieldName);
-            return Wrap<T>(f != null ? f.GetValue(null) : type.GetProperty(fieldName).GetValue(null));
+            return Wrap<T>(type.GetField(fieldName).GetValue(null));
         }
     }
 }

@@ -4,8 +4,7 @@ namespace UnityEngine
 {
     public enum ForceMode2D
     {
-        Force,
-        Impulse
+        Impulse = 1
     }
 
     public struct Ray2D
@@ -74,14 +73,17 @@ namespace UnityEngine
         public float gravityScale = 1f;
         public bool isKinematic;
 
+        /// <summary>
+        /// An impulse on a body of mass 1.
+        /// </summary>
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
-            velocity += mode == ForceMode2D.Impulse ? force : force * Time.deltaTime;
+            velocity += force;
         }
 
         public void AddTorque(float torque, ForceMode2D mode)
         {
-            angularVelocity += mode == ForceMode2D.Impulse ? torque : torque * Time.deltaTime;
+            angularVelocity += torque;
         }
 
         internal void Move(float dt)

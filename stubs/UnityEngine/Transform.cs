@@ -44,11 +44,6 @@ namespace UnityEngine
             position = world;
         }
 
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
         public Transform GetChild(int index)
         {
             return children[index];
