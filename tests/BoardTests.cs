@@ -55,17 +55,6 @@ public class BoardTests : PlayScene
     }
 
     [Fact]
-    public void FallingBlocksCascadeAndEachClearScoresWidthTimesCombo()
-    {
-        Board("x......y",
-              "c.dddeee",
-              "aaaabbb.");
-        Commands.Drag(0, 2, 1);
-        Run(3f);
-        Assert.Equal((1 + 1 + 3 + 3) + (4 + 3 + 1) * 2, Game.CurrentScore);
-    }
-
-    [Fact]
     public void WarningShowsWhileRowEightHoldsABlock()
     {
         Board(Enumerable.Repeat("a.......", 8).Append("a.....bb").ToArray());

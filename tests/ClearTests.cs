@@ -40,7 +40,7 @@ public class ClearTests : PlayScene
     }
 
     [Fact]
-    public void CascadeShowsTheComboAndPlaysItsSound()
+    public void CascadeShowsTheComboPlaysItsSoundAndScoresWidthTimesCombo()
     {
         Board("x......y",
               "c.dddeee",
@@ -51,6 +51,8 @@ public class ClearTests : PlayScene
         Assert.Equal("ComboText0", Game.UI_ComboBox.Find("TextEffect").GetComponent<Image>().sprite.name);
         Assert.Contains("Combo0", SoundManager.Instance.GetComponent<AudioSource>().played.Select(c => c.name));
         Assert.Equal("ComboNumber1", GameObject.Find("Number").GetComponent<SpriteRenderer>().sprite.name);
+        Run(2f);
+        Assert.Equal((1 + 1 + 3 + 3) + (4 + 3 + 1) * 2, Game.CurrentScore);
     }
 
     [Fact]

@@ -44,13 +44,18 @@ public class EndTests : PlayScene
         Assert.Equal(SCREEN_EVENT_TYPE.MAIN, Scenes.screen.CURRENT_SCREEN);
     }
 
+    static void EndWith(int score)
+    {
+        Lose();
+        Game.CurrentScore = score;
+        Tap("BtnContinueNo");
+        Run(5f);
+    }
+
     [Fact]
     public void ResultCountsUpAndANewBestShowsTheRecordScreenSavesReportsAndShowsAnAd()
     {
-        Lose();
-        Game.CurrentScore = 40;
-        Tap("BtnContinueNo");
-        Run(5f);
+        EndWith(40);
         Assert.True(Scenes.screen.ResultObjs[1].activeSelf);
         Assert.Equal("40", ResultText(1, "TextScore").text);
         Assert.Equal(1, PlayerPrefs.GetInt("PlayCounter", 0));
@@ -60,10 +65,7 @@ public class EndTests : PlayScene
         Entity.IsItemMagneticAble = 10;
         Tap("ReBtnStart");
         Run(3f);
-        Lose();
-        Game.CurrentScore = 50;
-        Tap("BtnContinueNo");
-        Run(5f);
+        EndWith(50);
         Assert.True(Scenes.screen.ResultObjs[2].activeSelf);
         Assert.Equal("50", ResultText(2, "TextBest").text);
         Assert.Equal(50, PlayerPrefs.GetInt("BestScore", 0));

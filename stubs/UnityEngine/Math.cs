@@ -132,7 +132,7 @@ namespace UnityEngine
         /// </summary>
         public static float Range(float min, float max)
         {
-            return min + (float)(rng.NextDouble() * (max - min));
+            return min + (float)(rng.Next() / (double)(int.MaxValue - 1) * (max - min));
         }
     }
 }
