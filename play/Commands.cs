@@ -59,7 +59,8 @@ public static class Commands
 
     /// <summary>
     /// The board from row 11 down to row 0, a letter per block (hard blocks marked #, cracked +, bombs
-    /// *, the tutorial's lit block !), then the texts, the screen, the state, the camera's size and the open popups.
+    /// *, the tutorial's lit block !), then the texts, the screen, the state, the camera's size, the open
+    /// popups, and while they show the warning, the rank tier and the result screen's texts.
     /// </summary>
     public static string Show()
     {
@@ -109,16 +110,13 @@ public static class Commands
         }
         foreach (GameObject result in Scenes.screen.ResultObjs.Skip(1).Where(r => r.activeSelf))
         {
-            text.Append(result.name).Append(string.Concat(result.GetComponentsText())).Append('\n');
+            text.Append(result.name);
+            foreach (Transform child in result.transform)
+            {
+                text.Append("  ").Append(child.name).Append(' ').Append(child.GetComponent<Text>().text);
+            }
+            text.Append('\n');
         }
         return text.ToString();
-    }
-
-    static IEnumerable<string> GetComponentsText(this GameObject result)
-    {
-        foreach (Transform child in result.transform)
-        {
-            yield return "  " + child.name + " " + child.GetComponent<Text>().text;
-        }
     }
 }
