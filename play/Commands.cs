@@ -18,7 +18,7 @@ public static class Commands
         {
             return "no button " + name;
         }
-        if (!entry.button.gameObject.activeInHierarchy)
+        if (!entry.button.gameObject.activeInHierarchy || Covered(entry.button.transform))
         {
             return name + " is hidden";
         }
@@ -31,6 +31,28 @@ public static class Commands
         entry.up?.Invoke();
         entry.button.onClick.Invoke();
         return null;
+    }
+
+    /// <summary>
+    /// The closed covers hide the play screen's buttons; once they move, they take the main screen's
+    /// buttons out of view with them.
+    /// </summary>
+    static bool Covered(Transform button)
+    {
+        ScreenManager screen = Scenes.screen;
+        bool closed = screen.CoverUp.localPosition.y == Scenes.CoverClosedY;
+        for (Transform t = button; t != null; t = t.parent)
+        {
+            if (t == screen.CoverUp || t == screen.CoverDown || t == screen.PlayButtonOutBox)
+            {
+                return !closed;
+            }
+            if (t == Scenes.playScreen)
+            {
+                return closed;
+            }
+        }
+        return false;
     }
 
     /// <summary>
@@ -60,7 +82,7 @@ public static class Commands
     /// <summary>
     /// The board from row 11 down to row 0, a letter per block (hard blocks marked #, cracked +, bombs
     /// *, the tutorial's lit block !), then the texts, the screen, the state, the camera's size, the open
-    /// popups, and while they show the warning, the rank tier and the result screen's texts.
+    /// popups, and while they show the warning, the rank panel, the rank tier and the result screen's texts.
     /// </summary>
     public static string Show()
     {
@@ -102,6 +124,10 @@ public static class Commands
         if (game.UI_WarningArea.activeSelf)
         {
             text.Append("warning\n");
+        }
+        if (GameObject.Find("RankPanel") != null)
+        {
+            text.Append("rank panel\n");
         }
         Transform gongXi = game.UI_CurrentScore.transform.parent.parent.Find("GongXiPanel");
         if (gongXi.gameObject.activeSelf)

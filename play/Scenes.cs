@@ -17,6 +17,15 @@ public static class Scenes
     public static GameController game;
     public static ScreenManager screen;
     public static UIPop popups;
+    /// <summary>
+    /// The buttons the covers hide until they open: pause, back and the magnet.
+    /// </summary>
+    public static Transform playScreen;
+
+    /// <summary>
+    /// Where the upper cover rests while the covers are closed over the board.
+    /// </summary>
+    public const float CoverClosedY = 200f;
 
     public static void Register()
     {
@@ -95,7 +104,7 @@ public static class Scenes
         // Main screen: the covers with the start buttons and the result objects.
         screen.game_manager = game;
         screen.Popup_manager = popups;
-        screen.CoverUp = Make("CoverUp", canvas, 0f, 200f).transform;
+        screen.CoverUp = Make("CoverUp", canvas, 0f, CoverClosedY).transform;
         screen.CoverDown = Make("CoverDown", canvas, 0f, -201f).transform;
         screen.PlayButtonOutBox = Make("PlayButtonOutBox", canvas, 0f, -47.5f).transform;
         screen.PlayButtonInBox = Make("PlayButtonInBox", screen.PlayButtonOutBox, 0f, 5f);
@@ -144,7 +153,8 @@ public static class Scenes
         game.UI_Magnetic_Get = Make("MagneticGet", null, active: false).transform;
         game.UI_Magnetic_Explain = Make<Image>("MagneticExplain", canvas).transform;
         game.UI_Magnetic_Explain.GetComponent<Image>().color = new Color(1f, 1f, 1f, 0f);
-        Button magnet = MakeButton("BtnItemMagnetic", canvas, game.Item_Magnetic);
+        playScreen = Make("PlayScreen", canvas).transform;
+        Button magnet = MakeButton("BtnItemMagnetic", playScreen, game.Item_Magnetic);
         magnet.gameObject.AddComponent<Animator>();
         game.UI_Magnetic_Item_Btn = magnet.transform;
         Make<Image>("BtnItemMagetic_On", magnet.transform);
@@ -155,8 +165,8 @@ public static class Scenes
         game.MoveGuide = Make("MoveGuide", null, 0f, -0.5f, false).transform;
         Make("Guide", game.MoveGuide);
         game.anicurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
-        MakeButton("BtnPause", canvas, () => popups.OpenPopup((int)POP_EVENT_TYPE.PAUSE));
-        MakeButton("BtnBack", canvas, screen.BtnBack);
+        MakeButton("BtnPause", playScreen, () => popups.OpenPopup((int)POP_EVENT_TYPE.PAUSE));
+        MakeButton("BtnBack", playScreen, screen.BtnBack);
 
         // Popups, in POP_EVENT_TYPE order.
         Transform popupRoot = Make("Popups", canvas).transform;

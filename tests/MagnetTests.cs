@@ -8,6 +8,7 @@ public class MagnetTests : PlayScene
     [Fact]
     public void MagnetPullsOffUpToFiveBlocksOnlyWhenThereAreMagnets()
     {
+        StartGame();
         Board("a.b.c...",
               "ddeeffgg");
         Transform[] blocks = { BlockAt(0, 1), BlockAt(2, 1), BlockAt(4, 1), BlockAt(0, 0), BlockAt(2, 0), BlockAt(4, 0), BlockAt(6, 0) };
