@@ -10,7 +10,6 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Linear,
         OutQuad,
         OutCubic,
         InBack,
@@ -147,7 +146,6 @@ namespace DG.Tweening
             }
             switch (ease)
             {
-                case Ease.OutQuad: return 1f - (1f - t) * (1f - t);
                 case Ease.OutCubic: return 1f - (1f - t) * (1f - t) * (1f - t);
                 case Ease.InBack: return C3 * t * t * t - C1 * t * t;
                 case Ease.OutBack: return 1f + C3 * (t - 1f) * (t - 1f) * (t - 1f) + C1 * (t - 1f) * (t - 1f);
@@ -155,7 +153,7 @@ namespace DG.Tweening
                     return t < 0.5f
                         ? (2f * t) * (2f * t) * ((C2 + 1f) * 2f * t - C2) / 2f
                         : ((2f * t - 2f) * (2f * t - 2f) * ((C2 + 1f) * (t * 2f - 2f) + C2) + 2f) / 2f;
-                default: return t;
+                default: return 1f - (1f - t) * (1f - t);
             }
         }
     }
