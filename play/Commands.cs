@@ -82,7 +82,8 @@ public static class Commands
     /// <summary>
     /// The board from row 11 down to row 0, a letter per block (hard blocks marked #, cracked +, bombs
     /// *, the tutorial's lit block !), then the texts, the screen, the state, the camera's size, the open
-    /// popups, and while they show the warning, the rank panel, the rank tier and the result screen's texts.
+    /// popups, and while they show the warning, the magnet hint, the rank panel, the rank tier and the
+    /// result screen's texts.
     /// </summary>
     public static string Show()
     {
@@ -124,6 +125,10 @@ public static class Commands
         if (game.UI_WarningArea.activeSelf)
         {
             text.Append("warning\n");
+        }
+        if (game.UI_Magnetic_Explain.GetComponent<Image>().color.a > 0f)
+        {
+            text.Append("magnet hint\n");
         }
         if (GameObject.Find("RankPanel") != null)
         {
