@@ -25,7 +25,11 @@ public class MagnetTests : PlayScene
         Assert.Equal("2", counter.text);
 
         Tap("BtnItemMagnetic");
-        Run(6f);
+        // The blocks taken are picked by an unseeded shuffle: wait for the move to resolve.
+        for (float time = 0f; Game.CURRENT_STATE != GAME_EVENT_TYPE.PLAY && time < 20f; time += 0.5f)
+        {
+            Run(0.5f);
+        }
         Assert.Equal("1", counter.text);
         Assert.Equal(5, blocks.Count(block => block == null));
         Assert.Equal(GAME_EVENT_TYPE.PLAY, Game.CURRENT_STATE);
