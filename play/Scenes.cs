@@ -141,6 +141,7 @@ public static class Scenes
         game.UI_BestScore = Make<Text>("TextBestScore", scoreBox);
         GameObject gongXi = Make("GongXiPanel", canvas, active: false);
         Make<Text>("Text2", gongXi.transform);
+        MakeButton("BtnGongXiClose", gongXi.transform, () => gongXi.SetActive(false));
         game.UI_BestTrophy = Make<Animator>("BestTrophy", scoreBox);
         Make("Light", game.UI_BestTrophy.transform, active: false);
         game.UI_ComboBox = Make<CanvasGroup>("ComboBox", canvas, false).transform;
@@ -184,7 +185,7 @@ public static class Scenes
         MakeButton("BtnRankingClose", Popup(POP_EVENT_TYPE.RANKING), Close(POP_EVENT_TYPE.RANKING));
         MakeButton("BtnCreditClose", Popup(POP_EVENT_TYPE.CREDIT), Close(POP_EVENT_TYPE.CREDIT));
         MakeButton("BtnAlertOk", Popup(POP_EVENT_TYPE.ALERT_2), Close(POP_EVENT_TYPE.ALERT_2));
-        MakeButton("BtnRate", Popup(POP_EVENT_TYPE.RATE_US), screen.OnGoMarket);
+        MakeButton("BtnRate", Popup(POP_EVENT_TYPE.RATE_US), screen.OnGoMarket).onClick.AddListener(Close(POP_EVENT_TYPE.RATE_US));
         MakeButton("BtnRateLater", Popup(POP_EVENT_TYPE.RATE_US), Close(POP_EVENT_TYPE.RATE_US));
         MakeButton("BtnContinueYes", Popup(POP_EVENT_TYPE.SCORE_GUARD), listener.yes);
         MakeButton("BtnContinueNo", Popup(POP_EVENT_TYPE.SCORE_GUARD), screen.NoContinuePop);

@@ -53,6 +53,8 @@ public class RecordTests : PlayScene
         Run(2f);
         Assert.Equal("您已进阶至青铜积木师,请继续加油！", tier.text);
         Assert.Equal("fullRewardAd YOUR_AD_UNIT_ID", PolyProxy.calls.Last());
+        Tap("BtnGongXiClose");
+        Assert.False(tier.transform.parent.gameObject.activeSelf);
 
         Game.CurrentScore = 295;
         Commands.Drag(6, 3, 4);

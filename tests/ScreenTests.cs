@@ -74,6 +74,8 @@ public class ScreenTests : PlayScene
         Console.SetOut(console);
         Assert.Equal("[url] market://details?id=" + Application.identifier, output.ToString().Trim());
         Assert.Equal(100, PlayerPrefs.GetInt("IsRateUsAble", 0));
+        Run(0.4f);
+        Assert.False(Popup(POP_EVENT_TYPE.RATE_US).activeSelf);
 
         Entity.PlayCounter = 10;
         Assert.True(Scenes.screen.OnReview());
