@@ -110,8 +110,7 @@ public class AdManagero : MonoBehaviour
     public void Banner(string InteAdCodeId)
     {
         print("调用了Banner");
-        // The argument is not passed on; the bridge always receives this fixed id.
-        AdHandler.CallStatic("showBannerAd", "YOUR_BANNER_AD_ID");
+        AdHandler.CallStatic("showBannerAd", InteAdCodeId);
     }
     //显示插屏广告
     public void InterstitialAd(string InteAdCodeId)

@@ -8,9 +8,7 @@ public class GameTools
      */
     public static long timeInMillis()
     {
-        // DateTime.Now is local time, so the result is offset from a UTC epoch timestamp by the
-        // time zone.
-        var t1 = DateTime.Now.Ticks;
+        var t1 = DateTime.UtcNow.Ticks;
         var t0 = new DateTime(1970, 1, 1, 0, 0, 0, 0).Ticks;
         // Ticks are 100 ns, so dividing by 10000 gives milliseconds, which is 13 digits for
         // current dates.

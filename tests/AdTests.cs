@@ -7,7 +7,7 @@ public class AdTests : PlayScene
     [Fact]
     public void BannerShowsAtTheFirstFrameAndAgainFifteenSecondsAfterItIsClosed()
     {
-        Assert.Equal("showBannerAd YOUR_BANNER_AD_ID", PolyProxy.calls.Last());
+        Assert.Equal("showBannerAd 132373", PolyProxy.calls.Last());
         int calls = PolyProxy.calls.Count;
         Run(20f);
         Assert.Equal(calls, PolyProxy.calls.Count);
@@ -16,7 +16,7 @@ public class AdTests : PlayScene
         Run(14.9f);
         Assert.Equal(calls, PolyProxy.calls.Count);
         Run(0.2f);
-        Assert.Equal("showBannerAd YOUR_BANNER_AD_ID", PolyProxy.calls.Last());
+        Assert.Equal("showBannerAd 132373", PolyProxy.calls.Last());
     }
 
     [Fact]
