@@ -306,7 +306,7 @@ public class GameController : MonoBehaviour {
             }
 
            //如果有opoup在開啟狀態，則拖拉方塊功能不執行
-            if (popup_manager.PopupObjs[0].activeSelf == true || popup_manager.PopupObjs[4].activeSelf)
+            if (popup_manager.PopupObjs[(int)POP_EVENT_TYPE.PAUSE].activeSelf == true || popup_manager.PopupObjs[(int)POP_EVENT_TYPE.RATE_US].activeSelf)
             {
                 return;
             }
@@ -761,7 +761,7 @@ public class GameController : MonoBehaviour {
             }
             else
             {   //開啟吸鐵石
-                popup_manager.OpenPopup(7);
+                popup_manager.OpenPopup((int)POP_EVENT_TYPE.ALERT_2);
                 Entity.IsItemMagneticAble = 10;
                 PlayerPrefs.SetInt("IsItemMagneticAble", 10);
                 ReSetGame(true);

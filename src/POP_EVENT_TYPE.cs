@@ -1,6 +1,6 @@
 /// <summary>
-/// Indexes UIPop.PopupObjs. GameController uses 0 and 4 directly as the popups that stop dragging,
-/// and 7 as the magnet notice.
+/// Indexes UIPop.PopupObjs. PAUSE and RATE_US stop dragging while open; ALERT_2 is the magnet
+/// notice.
 /// </summary>
 public enum POP_EVENT_TYPE
 {

@@ -243,8 +243,8 @@ public class ScreenManager : MonoBehaviour {
         SingletonComponent<SoundManager>.Instance.GameSound(11);
 
         //결과팝업 숫자 초기화
-        ResultObjs[1].transform.Find("TextBest").GetComponent<Text>().text = "0";
-        ResultObjs[1].transform.Find("TextScore").GetComponent<Text>().text = "0";
+        ResultObjs[(int)SCREEN_EVENT_TYPE.GAMEOVER].transform.Find("TextBest").GetComponent<Text>().text = "0";
+        ResultObjs[(int)SCREEN_EVENT_TYPE.GAMEOVER].transform.Find("TextScore").GetComponent<Text>().text = "0";
 
         ScreenChanger((int)SCREEN_EVENT_TYPE.GAMEOVER);
 
@@ -270,7 +270,7 @@ public class ScreenManager : MonoBehaviour {
     {
         SingletonComponent<SoundManager>.Instance.GameSound(13);
 
-        ResultObjs[2].transform.Find("TextBest").GetComponent<Text>().text = "0";
+        ResultObjs[(int)SCREEN_EVENT_TYPE.NEW_RECORD].transform.Find("TextBest").GetComponent<Text>().text = "0";
 
         ScreenChanger((int)SCREEN_EVENT_TYPE.NEW_RECORD);
         CURRENT_SCREEN = SCREEN_EVENT_TYPE.NONE;
@@ -520,8 +520,8 @@ public class ScreenManager : MonoBehaviour {
 
     IEnumerator CountTo()
     {
-        Text _UI_BestScore = ResultObjs[1].transform.Find("TextBest").GetComponent<Text>();
-        Text _UI_CurrentScore = ResultObjs[1].transform.Find("TextScore").GetComponent<Text>();
+        Text _UI_BestScore = ResultObjs[(int)SCREEN_EVENT_TYPE.GAMEOVER].transform.Find("TextBest").GetComponent<Text>();
+        Text _UI_CurrentScore = ResultObjs[(int)SCREEN_EVENT_TYPE.GAMEOVER].transform.Find("TextScore").GetComponent<Text>();
 
         float _duration = 0.5f;
         int _target = Entity.CurrentScore;
@@ -562,7 +562,7 @@ public class ScreenManager : MonoBehaviour {
 
     IEnumerator BestCountTo()
     {
-        Text _UI_BestScore = ResultObjs[2].transform.Find("TextBest").GetComponent<Text>();
+        Text _UI_BestScore = ResultObjs[(int)SCREEN_EVENT_TYPE.NEW_RECORD].transform.Find("TextBest").GetComponent<Text>();
 
         float _duration = 0.5f;
         int _target = Entity.BestScore;

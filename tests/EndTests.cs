@@ -6,7 +6,7 @@ using Xunit;
 
 public class EndTests : PlayScene
 {
-    static Text ResultText(int screen, string name) => Scenes.screen.ResultObjs[screen].transform.Find(name).GetComponent<Text>();
+    static Text ResultText(SCREEN_EVENT_TYPE screen, string name) => Scenes.screen.ResultObjs[(int)screen].transform.Find(name).GetComponent<Text>();
 
     [Fact]
     public void GameOverDimsTheBoardAndTheRewardVideoContinuesWithRowsTwoToSevenCleared()
@@ -28,7 +28,7 @@ public class EndTests : PlayScene
         Lose();
         Assert.False(Popup(POP_EVENT_TYPE.SCORE_GUARD).activeSelf);
         Run(4f);
-        Assert.True(Scenes.screen.ResultObjs[1].activeSelf);
+        Assert.True(Scenes.screen.ResultObjs[(int)SCREEN_EVENT_TYPE.GAMEOVER].activeSelf);
     }
 
     [Fact]
@@ -40,7 +40,7 @@ public class EndTests : PlayScene
         Assert.Equal(GAME_EVENT_TYPE.FINISH, Game.CURRENT_STATE);
         Run(5f);
         Assert.False(Popup(POP_EVENT_TYPE.SCORE_GUARD).activeSelf);
-        Assert.True(Scenes.screen.ResultObjs[1].activeSelf);
+        Assert.True(Scenes.screen.ResultObjs[(int)SCREEN_EVENT_TYPE.GAMEOVER].activeSelf);
         Assert.Equal(SCREEN_EVENT_TYPE.MAIN, Scenes.screen.CURRENT_SCREEN);
     }
 
@@ -56,8 +56,8 @@ public class EndTests : PlayScene
     public void ResultCountsUpAndANewBestShowsTheRecordScreenSavesReportsAndShowsAnAd()
     {
         EndWith(40);
-        Assert.True(Scenes.screen.ResultObjs[1].activeSelf);
-        Assert.Equal("40", ResultText(1, "TextScore").text);
+        Assert.True(Scenes.screen.ResultObjs[(int)SCREEN_EVENT_TYPE.GAMEOVER].activeSelf);
+        Assert.Equal("40", ResultText(SCREEN_EVENT_TYPE.GAMEOVER, "TextScore").text);
         Assert.Equal(1, PlayerPrefs.GetInt("PlayCounter", 0));
         Assert.Equal(40, PlayerPrefs.GetInt("BestScore", 0));
 
@@ -66,8 +66,8 @@ public class EndTests : PlayScene
         Tap("ReBtnStart");
         Run(3f);
         EndWith(50);
-        Assert.True(Scenes.screen.ResultObjs[2].activeSelf);
-        Assert.Equal("50", ResultText(2, "TextBest").text);
+        Assert.True(Scenes.screen.ResultObjs[(int)SCREEN_EVENT_TYPE.NEW_RECORD].activeSelf);
+        Assert.Equal("50", ResultText(SCREEN_EVENT_TYPE.NEW_RECORD, "TextBest").text);
         Assert.Equal(50, PlayerPrefs.GetInt("BestScore", 0));
         Assert.Equal("leaderboard_best_score 50", Social.reported.Last());
         Assert.Equal("showInterstitialAd " + AdManagero.INTERSTITIAL_AD_POSTION_SUCCESS, PolyProxy.calls.Last());
