@@ -1546,19 +1546,19 @@ public class GameController : MonoBehaviour {
 
                         if (_pos.x > 0 && grid[(int)_pos.x - 1, (int)_pos.y] != null)
                         {
-                            GameObject gridup = (grid[(int)_pos.x - 1, (int)_pos.y].transform.parent.parent).gameObject;
-                            if (DeleteBombBlockAll.Find(game => gridup == game) == null)
+                            GameObject gridleft = (grid[(int)_pos.x - 1, (int)_pos.y].transform.parent.parent).gameObject;
+                            if (DeleteBombBlockAll.Find(game => gridleft == game) == null)
                             {
-                                DeleteBombBlock.Add(gridup);
+                                DeleteBombBlock.Add(gridleft);
                             }
                         }
 
                         if (_pos.x < gridWidth - 1 && grid[(int)_pos.x + 1, (int)_pos.y] != null)
                         {
-                            GameObject gridup = (grid[(int)_pos.x + 1, (int)_pos.y].transform.parent.parent).gameObject;
-                            if (DeleteBombBlockAll.Find(game => gridup == game) == null)
+                            GameObject gridright = (grid[(int)_pos.x + 1, (int)_pos.y].transform.parent.parent).gameObject;
+                            if (DeleteBombBlockAll.Find(game => gridright == game) == null)
                             {
-                                DeleteBombBlock.Add(gridup);
+                                DeleteBombBlock.Add(gridright);
                             }
                         }
                     }
