@@ -1434,8 +1434,8 @@ public class GameController : MonoBehaviour {
 
                     }
 
-                    _block_sprite.GetComponent<SpriteRenderer>().sortingOrder = 25;
-                    _block_sprite_shadow.GetComponent<SpriteRenderer>().sortingOrder = 24;
+                    _block_sprite.sortingOrder = 25;
+                    _block_sprite_shadow.sortingOrder = 24;
                     _block_sprite_shadow.gameObject.SetActive(true);
                     DeleteBombBlockAll[i].AddComponent<Rigidbody2D>();
                     DeleteBombBlockAll[i].GetComponent<Rigidbody2D>().gravityScale = 6f;
@@ -1675,8 +1675,7 @@ public class GameController : MonoBehaviour {
                 return false;
             }
         }
-        // This counter is only ever incremented in the code shown; it has no effect on scoring
-        // here.
+        // This counter is only ever incremented; it has no effect on scoring.
         ++numberOfRowsThisTurn;
         return true;
     }
@@ -1717,7 +1716,7 @@ public class GameController : MonoBehaviour {
         }
 
 
-        ShortcutExtensions.DOScale(_text_effect_rigidboy.transform, new Vector3(1.5f, 1.5f, 1.5f), 0.1f);
+        _text_effect_rigidboy.transform.DOScale(new Vector3(1.5f, 1.5f, 1.5f), 0.1f);
 
 
         _text_effect_rigidboy.isKinematic = false;
